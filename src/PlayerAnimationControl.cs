@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayerAnimationControl : MonoBehaviour {
+    public PlayerControl _playerControl;
+
+	public void Step () {
+        _playerControl.Step();
+	}
+}
