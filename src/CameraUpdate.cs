@@ -29,9 +29,7 @@ public class CameraUpdate : MonoBehaviour
         if (_cameraControl.overCameraPos_y < 0)
             _cameraControl.overCameraPos_y = 0;
 
-        // The height is cameraPos_y alone; the rise above 8.5 that CameraControl adds is not
-        // applied here.
-        cameraPos = cameraControlPos + (_cameraControl.cameraPos_y) * Vector3.up;
+        cameraPos = cameraControlPos + (_cameraControl.cameraPos_y + _cameraControl.overCameraPos_y) * Vector3.up;
 
         //카메라 위치 설정
         transform.position = _cameraControl.playerPos_x * Vector3.right + cameraPos;
