@@ -374,8 +374,8 @@ public class UIManager : MonoBehaviour
 
     public void Share()
     {
-        // Sharing needs storage write permission. Without it the permission window opens as state
-        // 21 and the current state is saved after the switch.
+        // Sharing needs storage write permission. Without it the current state is saved and the
+        // permission window opens as state 21.
         AndroidRuntimePermissions.Permission result = AndroidRuntimePermissions.CheckPermission("android.permission.WRITE_EXTERNAL_STORAGE");
         if (result == AndroidRuntimePermissions.Permission.Granted)
         {
@@ -384,8 +384,8 @@ public class UIManager : MonoBehaviour
         else
         {
             permissionWindow.SetActive(true);
-            OpenWindowSet(21);
             PreviousOpenWindowSave();
+            OpenWindowSet(21);
         }
     }
 
