@@ -97,7 +97,7 @@ public static class Scenes
         "UIManager.resumeTimeCount", "StageManager.mapWIndow", "StageManager.mapBack", "StageManager.landWindow",
         "StageManager.landMap", "StageManager.comingSoon", "StageManager.starOn", "StageManager.starEffect",
         "ShopManager.openItemWindow", "ShopManager.clothesOpenWindow", "ShopManager.equipmentsOpenWindow",
-        "ShopManager.notEnoughCoinBox", "ShopManager.clothRoulette", "ShopManager.equipmentRoulette", "RouletteControl.ok",
+        "ShopManager.notEnoughCoinBox", "ShopManager.newLabel", "ShopManager.clothRoulette", "ShopManager.equipmentRoulette", "RouletteControl.ok",
         "PlayerColliderControl.coinEffect", "CameraControl.rayMask",
     };
 
@@ -248,6 +248,7 @@ public static class Scenes
         foreach (var effect in gm.coinCollectEffect.Concat(Single<PlayerColliderControl>().coinEffect))
             effect.AddComponent<EffectManager>()._leftTime = 0.5f;
         gm.musicManager.enabled = false;
+        ui.buttonBox.anchoredPosition = new Vector2(-120, 0);
 
         Wire(gm, ui, shop, stage);
         gm.MAKE();
@@ -273,7 +274,7 @@ public static class Scenes
 
         On(ui.blackMaskOffButton[2], stage.StageStart);
         On(ui.blackMaskOffButton[3], stage.BackToMapOpen);
-        On(ui.blackMaskOffButton[4], gm.TutorialStart);
+        On(ui.blackMaskOffButton[4], gm.Reset, gm.TutorialStart);
         On(ui.blackMaskOffButton[5], gm.TutorialEndStart);
         On(ui.pauseButton, ui.Pause, Window(2));
         On(ui.pauseWindowCloseButton, ui.TimeScaleReset, Window(1));
