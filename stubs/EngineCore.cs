@@ -35,7 +35,6 @@ namespace UnityEngine
         internal bool destroyed;
         internal readonly List<Component> components = new List<Component>();
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -127,10 +126,6 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true;
         }
-        public void StopAllCoroutines()
-        {
-            foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
-        }
     }
 
     public class Transform : Component
@@ -180,11 +175,7 @@ namespace UnityEngine
             get => rotation * Vector3.up;
             set => rotation = Quaternion.AboutZ(Math.Atan2(-value.x, value.y) * 180 / Math.PI);
         }
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.AboutZ(Math.Atan2(value.y, value.x) * 180 / Math.PI);
-        }
+        public Vector3 right => rotation * Vector3.right;
     }
 
     public class RectTransform : Transform

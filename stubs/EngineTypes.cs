@@ -14,10 +14,7 @@ namespace UnityEngine
         public static float timeScale { get => scale; set => scale = value; }
         static float frameDelta;
         public static float deltaTime { get => Engine.inFixedUpdate ? (float)Engine.FixedStep : frameDelta; internal set => frameDelta = value; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime => (float)Engine.FixedStep;
-        public static float time => (float)Engine.time;
-        public static float realtimeSinceStartup => (float)Engine.realtime;
     }
 
     public class WaitForSeconds
@@ -127,12 +124,8 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
         public static int GetInt(string key, int defaultValue = 0) => Get(key, "int") is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
-        public static void SetFloat(string key, float value) => Set(key, "float", value.ToString(CultureInfo.InvariantCulture));
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, "float") is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         public static void SetString(string key, string value) => Set(key, "string", value);
         public static string GetString(string key, string defaultValue = "") => Get(key, "string") ?? defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
         public static void DeleteAll() { values.Clear(); Save(); }
     }
 
@@ -257,7 +250,6 @@ namespace UnityEngine
         public float speed = 1;
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = "trigger";
     }
@@ -298,10 +290,7 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-    }
+    public class Renderer : Component { }
 
     public class SpriteRenderer : Renderer
     {
@@ -334,7 +323,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
             foreach (var l in listeners.ToList()) l();

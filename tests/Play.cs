@@ -27,7 +27,10 @@ public class Play
     {
         int from = output.GetStringBuilder().Length;
         foreach (var c in commands) Host.Run(c);
-        return output.ToString().Substring(from);
+        string printed = output.ToString().Substring(from);
+        Assert.DoesNotContain("Exception: ", printed);
+        Assert.DoesNotContain("cannot run", printed);
+        return printed;
     }
 
     /// <summary>What `show` prints for the value, without the name.</summary>
