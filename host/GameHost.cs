@@ -204,9 +204,9 @@ public class GameHost
         {
             string name = part.Split('[')[0];
             var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            Type t = value.GetType();
-            value = (object)t.GetField(name, flags)?.GetValue(value) ?? t.GetProperty(name, flags)?.GetValue(value)
-                ?? (t.GetField(name, flags) == null && t.GetProperty(name, flags) == null ? throw new ArgumentException("no member " + name) : null);
+            var member = (MemberInfo)value.GetType().GetField(name, flags) ?? value.GetType().GetProperty(name, flags)
+                ?? throw new ArgumentException("no member " + name);
+            value = member is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)member).GetValue(value);
             if (part.Contains('[')) value = ((IList)value)[int.Parse(part.Split('[', ']')[1])];
         }
         return value;

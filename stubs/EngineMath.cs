@@ -112,7 +112,7 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        [Obsolete] public static int RandomRange(int min, int max) => Range(min, max);
+        public static int RandomRange(int min, int max) => Range(min, max);
         public static Vector3 insideUnitSphere
         {
             get
