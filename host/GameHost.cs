@@ -29,14 +29,14 @@ public class GameHost
 
     public bool Ended { get; private set; }
 
-    /// <summary>Whether the rider's body touches a rail, between contact land and contact takeoff.</summary>
-    bool onRail;
+    /// <summary>The rider's body while it touches a rail, between contact land and contact takeoff.</summary>
+    Rigidbody2D onRail;
 
     /// <summary>The rail the rider touches holds it level on its surface, as the engine's collision would.</summary>
     void HoldOnRail()
     {
-        if (!onRail || Engine.LoadedScene != "Game") return;
-        var body = Find<PlayerControl>()._rigidbody;
+        var body = onRail;
+        if (body == null) return;
         body.angularVelocity = 0;
         body.velocity = new Vector2(body.velocity.x, 0);
         body.transform.rotation = Quaternion.identity;
@@ -135,8 +135,8 @@ public class GameHost
         GameObject body = Find<PlayerColliderControl>().gameObject;
         switch (what)
         {
-            case "land": onRail = true; Engine.SendToObject(player, "OnCollisionEnter2D", new Collision2D { collider = RailUnder(player).GetComponent<Collider2D>() }); break;
-            case "takeoff": onRail = false; Engine.SendToObject(player, "OnCollisionExit2D", new Collision2D { collider = RailUnder(player).GetComponent<Collider2D>() }); break;
+            case "land": onRail = pc._rigidbody; Engine.SendToObject(player, "OnCollisionEnter2D", new Collision2D { collider = RailUnder(player).GetComponent<Collider2D>() }); break;
+            case "takeoff": onRail = null; Engine.SendToObject(player, "OnCollisionExit2D", new Collision2D { collider = RailUnder(player).GetComponent<Collider2D>() }); break;
             case "flip":
                 foreach (var name in new[] { "Coll1", "Coll2" })
                     Engine.SendToObject(pc._rotateChecker.gameObject, "OnTriggerEnter2D", Named(player, name));
