@@ -18,9 +18,9 @@ public class lightScript : MonoBehaviour
     void Update () {
         if (Impact)
         {
-            // The step is Sqr * 0.0001 / deltaTime, so it grows as frames get shorter: at 60 fps
-            // it is 0.0049 / 0.0167 ≈ 0.29, fading 7 to 0 in about 24 frames.
-            gameObject.GetComponent<Light>().intensity -= 1 / Time.deltaTime * Sqr * 0.0001f;
+            // The fade is Sqr * 0.36 a second (17.64), taking 7 to 0 in about 0.4 s at any frame
+            // rate, and it holds while time is stopped.
+            gameObject.GetComponent<Light>().intensity -= Time.deltaTime * Sqr * 0.36f;
             if (gameObject.GetComponent<Light>().intensity <= 0)
             {
                 // Destroys the whole object, not only the light, once intensity reaches zero or

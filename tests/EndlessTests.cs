@@ -202,8 +202,11 @@ public class EndlessTests
         var play = new Play();
         while (Engine.LoadedScene != "Game") play.Run("wait 0.05");
         play.Run("wait 0.05");
-        Assert.InRange(float.Parse(play.Show("Light.intensity"), System.Globalization.CultureInfo.InvariantCulture), 0.01f, 6.99f);
-        play.Run("wait 0.5");
+        string intensity = play.Show("Light.intensity");
+        Assert.InRange(float.Parse(intensity, System.Globalization.CultureInfo.InvariantCulture), 0.01f, 6.99f);
+        play.Run("call UIManager.Pause", "wait 0.1");
+        Assert.Equal(intensity, play.Show("Light.intensity"));
+        play.Run("call UIManager.TimeScaleReset", "wait 3");
         Assert.Empty(Engine.FindAll<lightScript>());
 
         play = Riding();
