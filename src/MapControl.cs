@@ -57,7 +57,7 @@ public class MapControl : MonoBehaviour {
                 if (deltaScale < 1.5f && deltaScale > 0.3f)
                 {
 
-                    mapWorld.localScale = Vector2.one * deltaScale;
+                    mapWorld.localScale = Vector3.one * deltaScale;
 
                     mapWorld.localPosition 
                         = curruntPos 

@@ -115,7 +115,7 @@ public class SocialTests
         play.Run("call UIManager.MapOpen true", "touches 800 540 1120 540", "wait 0.1");
         Assert.Equal("False", play.Show("MapControl.mapScrollRect.enabled"));
         play.Run("touches 600 540 1320 540", "wait 0.1");
-        Assert.Equal("(1.4, 1.4, 0)", play.Show("MapControl.mapWorld.localScale"));
+        Assert.Equal("(1.4, 1.4, 1.4)", play.Show("MapControl.mapWorld.localScale"));
         Assert.Equal("on", play.Show("MapControl.mapMaskImage"));
         play.Run("touches", "wait 0.1");
         Assert.Equal("True", play.Show("MapControl.mapScrollRect.enabled"));
