@@ -497,7 +497,7 @@ public class PlayerControl : MonoBehaviour {
         _rigidbody.velocity = Vector2.zero;
         transform.up = Vector2.up;
         plusScoreLabel.gameObject.SetActive(false);
-        plusScoreLabel.gameObject.SetActive(false);
+        landPlusScoreLabel.gameObject.SetActive(false);
         plusScore = 0;
         _rotateChecker.plusScore = 0;
         land = false;

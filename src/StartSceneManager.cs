@@ -33,7 +33,7 @@ public class StartSceneManager : MonoBehaviour
         // Waiting one frame lets this scene draw before loading starts.
         yield return null;
 
-       AsyncOperation op = SceneManager.LoadSceneAsync("Game");
+       AsyncOperation op = SceneManager.LoadSceneAsync(nextScene);
 
         // Unity holds async progress at 0.9 until activation is allowed, so the bar is animated
         // from 0.9 to 1 by hand before the scene is opened.
