@@ -248,7 +248,7 @@ public class AppsFlyerManager : MonoBehaviour {
             AppsFlyer.trackRichEvent("af_level_achieved", new Dictionary<string, string>()
                 {
                     {"af_content_id", "no_ads"},
-                    {"af_content_type", "halloween_set"},
+                    {"af_content_type", "no_ads"},
                     {"af_revenue", "2.99"},
                     {"af_currency", "USD"}
                 });

@@ -35,10 +35,9 @@ public class HeyzapManager : MonoBehaviour
             if (interstitialCount > UnityEngine.Random.RandomRange(3, 5))
             {
                 HZInterstitialAd.Show();
-
+                _gameManager._flurryManager.InterstitialAdsShow();
+                _gameManager._appsflyerManager.InterstitialAdsShow();
             }
-            _gameManager._flurryManager.InterstitialAdsShow();
-            _gameManager._appsflyerManager.InterstitialAdsShow();
         }
     }
 
