@@ -351,7 +351,7 @@ public class GameManager : MonoBehaviour {
             for (int j = 0; j < 5; j++)
             {
 
-                GameObject go = Instantiate(railPrefab[i]) as GameObject;
+                GameObject go = Instantiate(railPrefab[i]);
                 go.name = "Rail_0_" + i.ToString() + "_" + j.ToString();
                 go.transform.SetParent(railBox);
                 go.SetActive(false);
@@ -370,7 +370,7 @@ public class GameManager : MonoBehaviour {
             for (int j = 0; j < 5; j++)
             {
 
-                GameObject go = Instantiate(tutorialRailPrefab[i]) as GameObject;
+                GameObject go = Instantiate(tutorialRailPrefab[i]);
                 go.name = "TutorialRail_" + i.ToString() + "_" + j.ToString();
                 go.transform.SetParent(railBox);
                 go.SetActive(false);
@@ -388,7 +388,7 @@ public class GameManager : MonoBehaviour {
 
         for (int i = 0; i < coinPoolNum; i++)
         {
-            GameObject go = Instantiate(coinPrefab) as GameObject;
+            GameObject go = Instantiate(coinPrefab);
             go.name = "Coin_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(objectBox);
@@ -403,7 +403,7 @@ public class GameManager : MonoBehaviour {
 
         for (int i = 0; i < coinPoolNum; i++)
         {
-            GameObject go = Instantiate(introCoinPrefab) as GameObject;
+            GameObject go = Instantiate(introCoinPrefab);
             go.name = "IntroCoin_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(introCoinBox);
@@ -421,7 +421,7 @@ public class GameManager : MonoBehaviour {
     {
         for (int i = 0; i < stageRailPrefab_0.Length; i++)
         {
-            GameObject go = Instantiate(stageRailPrefab_0[i]) as GameObject;
+            GameObject go = Instantiate(stageRailPrefab_0[i]);
             go.name = "Stage_Rail_0_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(railBox);
@@ -431,7 +431,7 @@ public class GameManager : MonoBehaviour {
 
         for (int i = 0; i < stageRailPrefab_1.Length; i++)
         {
-            GameObject go = Instantiate(stageRailPrefab_1[i]) as GameObject;
+            GameObject go = Instantiate(stageRailPrefab_1[i]);
             go.name = "Stage_Rail_1_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(railBox);
@@ -441,7 +441,7 @@ public class GameManager : MonoBehaviour {
 
         for (int i = 0; i < stageRailPrefab_2.Length; i++)
         {
-            GameObject go = Instantiate(stageRailPrefab_2[i]) as GameObject;
+            GameObject go = Instantiate(stageRailPrefab_2[i]);
             go.name = "Stage_Rail_2_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(railBox);
@@ -451,7 +451,7 @@ public class GameManager : MonoBehaviour {
 
         for (int i = 0; i < stageRailPrefab_3.Length; i++)
         {
-            GameObject go = Instantiate(stageRailPrefab_3[i]) as GameObject;
+            GameObject go = Instantiate(stageRailPrefab_3[i]);
             go.name = "Stage_Rail_3_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(railBox);
@@ -461,7 +461,7 @@ public class GameManager : MonoBehaviour {
 
         for (int i = 0; i < stageRailPrefab_4.Length; i++)
         {
-            GameObject go = Instantiate(stageRailPrefab_4[i]) as GameObject;
+            GameObject go = Instantiate(stageRailPrefab_4[i]);
             go.name = "Stage_Rail_4_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(railBox);
@@ -470,7 +470,7 @@ public class GameManager : MonoBehaviour {
         }
         for (int i = 0; i < stageRailPrefab_5.Length; i++)
         {
-            GameObject go = Instantiate(stageRailPrefab_5[i]) as GameObject;
+            GameObject go = Instantiate(stageRailPrefab_5[i]);
             go.name = "Stage_Rail_5_" + i.ToString();
             go.SetActive(false);
             go.transform.SetParent(railBox);

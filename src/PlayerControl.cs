@@ -350,7 +350,7 @@ public class PlayerControl : MonoBehaviour {
         if (hit[0].collider != null)
         {
             // 입사벡터를 충돌시킨 콜라이더에 대한 수직벡터로 투영하여 반사벡터를 구한다.
-            reflVec = Vector2.Reflect(-transform.up, (Vector2)hit[0].normal); 
+            reflVec = Vector2.Reflect(-transform.up, hit[0].normal); 
                                                                            
             hit[1] = Physics2D.Raycast(hit[0].point, reflVec.normalized, 100, layermaskPlayer);
 

@@ -61,11 +61,11 @@ public class RailControl : MonoBehaviour {
                         // to 29 is chosen.
                         if (_gameManager.disScore - 123 > 190)
                         {
-                            makeRailNum = Random.Range((int)(GameManager.me.railPool.Length * 0.8f), (int)(GameManager.me.railPool.Length * 1));
+                            makeRailNum = Random.Range((int)(GameManager.me.railPool.Length * 0.8f), GameManager.me.railPool.Length);
                         }
                         else if (_gameManager.disScore - 123 > 150)
                         {
-                            makeRailNum = Random.Range((int)(GameManager.me.railPool.Length * 0.7f), (int)(GameManager.me.railPool.Length * 1));
+                            makeRailNum = Random.Range((int)(GameManager.me.railPool.Length * 0.7f), GameManager.me.railPool.Length);
                         }
                         else if (_gameManager.disScore - 123 > 115)
                         {
@@ -97,7 +97,7 @@ public class RailControl : MonoBehaviour {
                         }
                         else
                         {
-                            makeRailNum = Random.Range((int)(0), (int)(GameManager.me.railPool.Length * 0.2f));
+                            makeRailNum = Random.Range(0, (int)(GameManager.me.railPool.Length * 0.2f));
                         }
                         // Avoids choosing the same rail type twice in a row; the bounds assume the
                         // pool holds at least 23 entries.

@@ -494,7 +494,7 @@ public class StageManager : MonoBehaviour
         // the three-star threshold, mapped to -1..1 radian. For example, thresholds 12 and 30 give
         // 12/30*2-1 = -0.2 radian. A zero three-star threshold makes the float division give
         // infinity or NaN.
-        starGaugeRect.rotation = Quaternion.EulerAngles(0f, 0f, (float)starScoreNum[0] / (float)starScoreNum[1] * 2f - 1f);
+        starGaugeRect.rotation = Quaternion.EulerAngles(0f, 0f, (float)starScoreNum[0] / starScoreNum[1] * 2f - 1f);
         starGaugeStarRect.rotation = Quaternion.EulerAngles(0f, 0f, 0f);
         mapWIndow.SetActive(false);
         mapBack.SetActive(false);
@@ -795,7 +795,7 @@ public class StageManager : MonoBehaviour
         // The label shows the count of cleared stages. For example, an index of 4 shows "5 / "
         // plus the number of buttons, and the gauge fills by the same ratio.
         mapClearStageNumLabel[0].text = (clearstageNum + 1).ToString() + " / " + stageButtonImage_0.Length.ToString();
-        landGauge[0].fillAmount = (float)(clearstageNum + 1) / (float)stageButtonImage_0.Length;
+        landGauge[0].fillAmount = (float)(clearstageNum + 1) / stageButtonImage_0.Length;
 
         clearstageNum = ObscuredPrefs.GetInt("CLEAR_STAGE_1", -1);
         if (clearstageNum != 10)
@@ -821,7 +821,7 @@ public class StageManager : MonoBehaviour
         }
 
         mapClearStageNumLabel[1].text = (clearstageNum + 1).ToString() + " / " + stageButtonImage_1.Length.ToString();
-        landGauge[1].fillAmount = (float)(clearstageNum + 1) / (float)stageButtonImage_1.Length;
+        landGauge[1].fillAmount = (float)(clearstageNum + 1) / stageButtonImage_1.Length;
 
 
         clearstageNum = ObscuredPrefs.GetInt("CLEAR_STAGE_2", -1);
@@ -848,7 +848,7 @@ public class StageManager : MonoBehaviour
         }
 
         mapClearStageNumLabel[2].text = (clearstageNum + 1).ToString() + " / " + stageButtonImage_2.Length.ToString();
-        landGauge[2].fillAmount = (float)(clearstageNum + 1) / (float)stageButtonImage_2.Length;
+        landGauge[2].fillAmount = (float)(clearstageNum + 1) / stageButtonImage_2.Length;
 
         clearstageNum = ObscuredPrefs.GetInt("CLEAR_STAGE_3", -1);
         if (clearstageNum != 7)
@@ -874,7 +874,7 @@ public class StageManager : MonoBehaviour
         }
 
         mapClearStageNumLabel[3].text = (clearstageNum + 1).ToString() + " / " + stageButtonImage_3.Length.ToString();
-        landGauge[3].fillAmount = (float)(clearstageNum + 1) / (float)stageButtonImage_3.Length;
+        landGauge[3].fillAmount = (float)(clearstageNum + 1) / stageButtonImage_3.Length;
 
         clearstageNum = ObscuredPrefs.GetInt("CLEAR_STAGE_4", -1);
         if (clearstageNum != 3)
@@ -900,7 +900,7 @@ public class StageManager : MonoBehaviour
         }
 
         mapClearStageNumLabel[4].text = (clearstageNum + 1).ToString() + " / " + stageButtonImage_4.Length.ToString();
-        landGauge[4].fillAmount = (float)(clearstageNum + 1) / (float)stageButtonImage_4.Length;
+        landGauge[4].fillAmount = (float)(clearstageNum + 1) / stageButtonImage_4.Length;
 
         clearstageNum = ObscuredPrefs.GetInt("CLEAR_STAGE_5", -1);
         if (clearstageNum != 9)
@@ -926,7 +926,7 @@ public class StageManager : MonoBehaviour
         }
 
         mapClearStageNumLabel[5].text = (clearstageNum + 1).ToString() + " / " + stageButtonImage_5.Length.ToString();
-        landGauge[5].fillAmount = (float)(clearstageNum + 1) / (float)stageButtonImage_5.Length;
+        landGauge[5].fillAmount = (float)(clearstageNum + 1) / stageButtonImage_5.Length;
 
         StarSet();
     }
