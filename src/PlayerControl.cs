@@ -247,21 +247,21 @@ public class PlayerControl : MonoBehaviour {
         cameraPos_y_Animator.SetBool("Jump", true);
         // Moving the center of mass higher in the air and lower on rails changes how easily the
         // body spins and how stable it sits.
-        _rigidbody.centerOfMass = jumpCameraPos;
+        _rigidbody.centerOfMass = jumpCenterOfMass;
         land = false;
         _animator.SetBool("Land", land);
     }
     WaitForSeconds landDelay0 = new WaitForSeconds(0.01f);
     WaitForSeconds landDelay1 = new WaitForSeconds(0.02f);
-    Vector2 jumpCameraPos = new Vector2(0, -0.03f);
-    Vector2 landCameraPos = new Vector2(0, -0.17f);
+    Vector2 jumpCenterOfMass = new Vector2(0, -0.03f);
+    Vector2 landCenterOfMass = new Vector2(0, -0.17f);
     void LandTrue()
     {
         // Runs once per landing; the land flag protects against the repeated OnCollisionStay
         // calls.
         if (!land)
         {
-            _rigidbody.centerOfMass = landCameraPos;
+            _rigidbody.centerOfMass = landCenterOfMass;
             
             cameraPos_y_Animator.SetBool("Jump", false);
             land = true;
