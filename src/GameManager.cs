@@ -2068,8 +2068,7 @@ public class GameManager : MonoBehaviour {
 
         // The default string is used when no time has been saved yet. It is parsed as a binary
         // DateTime.
-        long temp = Convert.ToInt64(ObscuredPrefs.GetString("sysString", "-8587216042098720441"));
-        System.DateTime oldDate = System.DateTime.FromBinary(temp);
+        System.DateTime oldDate = System.DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("sysString", "-8587216042098720441")));
 
         System.TimeSpan difference = currentDate.Subtract(oldDate);
 

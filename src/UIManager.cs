@@ -273,8 +273,6 @@ public class UIManager : MonoBehaviour
 
     IEnumerator FadeIn()
     {
-        WaitForSecondsRealtime delay = new WaitForSecondsRealtime(0.01f);
-
         startLogo.gameObject.SetActive(true);
 
         // The platform sign-in starts here, and the Google Play buttons are shown in place of the
