@@ -1,4 +1,4 @@
-// J3 of the jobs: the endless run; and J13.2: effects, the destroyer, the light, the step sound.
+// The endless run; and its effects, the destroyer, the light, the step sound.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -1,4 +1,4 @@
-// J1 of the jobs: launch, loading, first and later launches, reminders.
+// Launch, loading, first and later launches, reminders.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J10 of the jobs: options, language, seasonal theme, pause, back key, windows, links and maintenance calls.
+// Options, language, seasonal theme, pause, back key, windows, links and maintenance calls.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J9 of the jobs: in-app purchases. The store answers unpaid; only Pay (the test's own call) makes it pay.
+// In-app purchases. The store answers unpaid; only Pay (the test's own call) makes it pay.
 using System.Linq;
 using UnityEngine.Purchasing;
 using Xunit;

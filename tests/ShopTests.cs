@@ -1,4 +1,4 @@
-// J5–J8 of the jobs: the shop, the outfit trial, the daily reward and the reward star.
+// The shop, the outfit trial, the daily reward and the reward star.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J11 sign-in, leaderboards and achievements; J12 share; J13.1 map zoom.
+// Sign-in, leaderboards and achievements; share; map zoom.
 using System.Linq;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// J4 of the jobs: stage mode on the world map.
+// Stage mode on the world map.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J2 of the jobs: the tutorial's three steps, its end and a crash in it.
+// The tutorial's three steps, its end and a crash in it.
 using System.Linq;
 using Xunit;
 
